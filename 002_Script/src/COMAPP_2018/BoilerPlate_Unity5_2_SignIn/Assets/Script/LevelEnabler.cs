@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class LevelEnabler : MonoBehaviour
+{
+    public static bool SharedDone = false;
+}

@@ -1,0 +1,39 @@
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad service here, a shown ad is logged and finishes.
+using System;
+
+namespace UnityEngine.Advertisements
+{
+    public enum ShowResult { Failed, Skipped, Finished }
+
+    public class ShowOptions
+    {
+        public Action<ShowResult> resultCallback;
+    }
+
+    public static class Advertisement
+    {
+        internal static bool initialized;
+
+        public static bool isSupported
+        {
+            get { return true; }
+        }
+
+        public static void Initialize(string gameId)
+        {
+            initialized = true;
+            Debug.Log("[unityads] Initialize: " + gameId);
+        }
+
+        public static bool IsReady()
+        {
+            return initialized;
+        }
+
+        public static void Show(ShowOptions options)
+        {
+            Debug.Log("[unityads] showing a video ad");
+            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+        }
+    }
+}
