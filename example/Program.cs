@@ -106,8 +106,11 @@ public static class Game
         }
     }
 
+    // "null", a query string for a dictionary (a Graph post's fields, e.g. score=120&user=me), else the value converted.
     static object To(string value, Type type)
     {
+        if (value == "null") return null;
+        if (type == typeof(System.Collections.Generic.IDictionary<string, string>)) return value.Split('&').Select(p => p.Split('=')).ToDictionary(p => p[0], p => p[1]);
         return type.IsEnum ? Enum.Parse(type, value) : Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
     }
 

@@ -63,6 +63,7 @@ namespace Facebook.Unity
         {
             AccessToken.CurrentAccessToken = null;
             graph.Clear();
+            lastId = 0;
         }
 
         public static bool IsLoggedIn

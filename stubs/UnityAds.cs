@@ -1,4 +1,4 @@
-// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad service here, a shown ad is logged and finishes.
+// Stand-in for Unity Ads (UnityEngine.Advertisements): no ad service here, a shown ad is logged and ends as nextResult says (finished unless set).
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,6 +13,7 @@ namespace UnityEngine.Advertisements
     public static class Advertisement
     {
         internal static bool initialized;
+        public static ShowResult nextResult = ShowResult.Finished;
 
         public static bool isSupported
         {
@@ -32,8 +33,8 @@ namespace UnityEngine.Advertisements
 
         public static void Show(ShowOptions options)
         {
-            Debug.Log("[unityads] showing a video ad");
-            if (options != null && options.resultCallback != null) options.resultCallback(ShowResult.Finished);
+            Debug.Log("[unityads] showing a video ad: " + nextResult);
+            if (options != null && options.resultCallback != null) options.resultCallback(nextResult);
         }
     }
 }

@@ -15,10 +15,12 @@ namespace UnityEngine
     public class Object
     {
         public string name;
+        internal bool destroyed;
 
+        // As in Unity, a destroyed object counts as null.
         public static implicit operator bool(Object obj)
         {
-            return !ReferenceEquals(obj, null);
+            return !ReferenceEquals(obj, null) && !obj.destroyed;
         }
 
         public static Object FindObjectOfType(Type type)
@@ -237,6 +239,11 @@ namespace UnityEngine
                 if (behaviour.enabled) Call(behaviour, "OnDisable");
                 Call(behaviour, "OnDestroy");
             }
+            foreach (GameObject obj in GameObject.all)
+            {
+                obj.destroyed = true;
+                obj.components.ForEach(c => c.destroyed = true);
+            }
             GameObject.all.Clear();
             coroutines.Clear();
             invokes.Clear();
@@ -249,6 +256,7 @@ namespace UnityEngine
             Application.loadedLevelName = string.Empty;
             Application.logMessageReceived = null;
             Advertisements.Advertisement.initialized = false;
+            Advertisements.Advertisement.nextResult = Advertisements.ShowResult.Finished;
             Facebook.Unity.FB.Reset();
             com.example.passmsg.MainActivity.Reset();
         }

@@ -218,6 +218,24 @@ public class FBMainMenu : MonoBehaviour
     }
     void QueryScores()
     {
+        FB.API("/me/scores", HttpMethod.GET, delegate(IGraphResult result)
+        {
+            if (result.Error != null)
+            {
+                Util.LogError("QueryScores error: " + result.Error);
+                return;
+            }
+            scores = new List<object>();
+            foreach (System.Text.Json.JsonElement entry in System.Text.Json.JsonDocument.Parse(result.RawResult).RootElement.GetProperty("data").EnumerateArray())
+            {
+                scores.Add(entry);
+            }
+            Util.Log("scores: " + scores.Count);
+            if (scores.Count > 0 && ScoreTextMesh)
+            {
+                ScoreTextMesh.text = ((System.Text.Json.JsonElement)scores[0]).GetProperty("score").ToString();
+            }
+        });
     }
 
     public void ShareLevelComplete()
