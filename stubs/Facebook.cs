@@ -58,10 +58,13 @@ namespace Facebook.Unity
     {
         static Dictionary<string, List<Dictionary<string, object>>> graph = new Dictionary<string, List<Dictionary<string, object>>>();
         static int lastId;
+        // The player cancels the next share dialogs while this is set.
+        public static bool shareCancelled;
 
         internal static void Reset()
         {
             AccessToken.CurrentAccessToken = null;
+            shareCancelled = false;
             graph.Clear();
             lastId = 0;
         }
@@ -138,7 +141,7 @@ namespace Facebook.Unity
         public static void ShareLink(Uri contentURL, string contentTitle, string contentDescription, Uri photoURL, FacebookDelegate<IShareResult> callback)
         {
             Debug.Log("[facebook] share dialog: " + contentTitle + " | " + contentDescription + " | " + contentURL + " | " + photoURL);
-            callback(new Result { RawResult = JsonSerializer.Serialize(new { postId = (++lastId).ToString() }) });
+            callback(shareCancelled ? new Result { Cancelled = true, RawResult = "{\"cancelled\":true}" } : new Result { RawResult = JsonSerializer.Serialize(new { postId = (++lastId).ToString() }) });
         }
     }
 }

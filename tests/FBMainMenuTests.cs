@@ -116,13 +116,16 @@ public class FBMainMenuTests : SceneTest
     }
 
     [Theory]
-    [InlineData("Level1", 5, 0)]
-    [InlineData("Level1", 11, 100)]
-    [InlineData("TrainSelection", 5, 50)]
-    public void RewardsADialogShareWithCoins(string level, int levelNumber, int coins)
+    [InlineData("Level1", 5, false, 0)]
+    [InlineData("Level1", 11, false, 50)]
+    [InlineData("Level1", 11, true, 0)]
+    [InlineData("TrainSelection", 5, false, 50)]
+    [InlineData("TrainSelection", 5, true, 0)]
+    public void RewardsADialogShareWithCoinsOnce(string level, int levelNumber, bool cancelled, int coins)
     {
         Application.LoadLevelAsync(level);
         GlobalVariables.iCurrentLevel = levelNumber;
+        FB.shareCancelled = cancelled;
         FBMainMenu.Instance.ShareLevelCompleteNormal();
         FBMainMenu.Instance.ShareLevelCompleteNormal();
 

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using com.example.passmsg;
@@ -8,7 +9,7 @@ using Xunit;
 
 public class GameConfigsTests : SceneTest
 {
-    const string Skip = "levelxmlversion=\"7\" gameversion=\"2.5\" isfullscreen=\"true\" lcaddelay=\"2\" lfaddelay=\"1\"";
+    const string Skip = "levelxmlversion=\"7\" gameversion=\"2.5\" isfullscreen=\"true\" lcaddelay=\"1.5\" lfaddelay=\"0.5\"";
     const string NoMenuAd = "need=\"false\" img1=\"\" img2=\"\" linkto=\"\"";
     const string AdmobShown = "[android] SHOWADMOB: showing the interstitial";
 
@@ -42,9 +43,12 @@ public class GameConfigsTests : SceneTest
         return Log.Count(l => l == line);
     }
 
-    [Fact]
-    public void LoadsTheAdConfigurationFromTheRemotePath()
+    [Theory]
+    [InlineData("")]
+    [InlineData("fr-FR")]
+    public void LoadsTheAdConfigurationFromTheRemotePath(string culture)
     {
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
         GameConfigs2015.ShouldUpdateXML = false;
         LoadConfig("st=\"1_13_245r\" needRotationAds=\"1\" adtoaddelay=\"30\"", Skip + " subcribeon=\"3_9\" fbcoinsgive=\"50\" skiplevels=\"4_8\"", "need=\"true\" img1=\"\" img2=\"\" linkto=\"market://details?id=ad\"");
 
@@ -61,8 +65,8 @@ public class GameConfigsTests : SceneTest
         Assert.Equal(new[] { 4, 8 }, GameConfigs2015.SkipLevels);
         Assert.Equal("2.5", gameConfigs.playStoreVersion);
         Assert.Contains("[unity] Screen.fullScreen = True", Log);
-        Assert.Equal(2f, gameConfigs.LcAdDelay);
-        Assert.Equal(1f, gameConfigs.LfAdDelay);
+        Assert.Equal(1.5f, gameConfigs.LcAdDelay);
+        Assert.Equal(0.5f, gameConfigs.LfAdDelay);
         Assert.Equal("market://details?id=com.calvivia.cookieparadise", gameConfigs.MoreAdClickLink);
         Assert.Equal(new[] { 3, 9 }, gameConfigs.mee.SubscribePopupInThisLevels);
         Assert.Equal(50, gameConfigs.isFBShareCoinsGive);
@@ -186,10 +190,13 @@ public class GameConfigsTests : SceneTest
     }
 
     [Theory]
-    [InlineData("2.5", true)]
-    [InlineData("1.0", false)]
-    public void OpensTheUpdatePopupOnlyForAHigherStoreVersionAndTakesTheReferrer(string storeVersion, bool popup)
+    [InlineData("2.5", "", true)]
+    [InlineData("1.0", "", false)]
+    [InlineData("2.5", "fr-FR", true)]
+    [InlineData("1.0.3", "", true)]
+    public void OpensTheUpdatePopupOnlyForAHigherStoreVersionAndTakesTheReferrer(string storeVersion, string culture, bool popup)
     {
+        CultureInfo.CurrentCulture = new CultureInfo(culture);
         MainActivity.referrer = "utm_source=friend";
         LoadConfig("st=\"1_0_2\"", Skip.Replace("2.5", storeVersion));
         gameConfigs.mee.runActions(gameConfigs.MENU_page, 1);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Net.Http;
@@ -18,6 +19,7 @@ public abstract class SceneTest
     protected SceneTest()
     {
         PlayerLoop.Reset();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         StatsServer.Requests.Clear();
         Application.logMessageReceived += (message, stackTrace, type) => Log.Add(message);
         Game.LoadScene();

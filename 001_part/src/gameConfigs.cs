@@ -278,6 +278,11 @@ public class gameConfigs : MonoBehaviour
         }
     }
 
+    static System.Version versionOf(string versionName)
+    {
+        return new System.Version(versionName.Contains(".") ? versionName : versionName + ".0");
+    }
+
 	public void runActions(string actionn,int levelNumber)
     {
         isLfail = false;
@@ -290,8 +295,8 @@ public class gameConfigs : MonoBehaviour
 			if(firstTimeAdmob)
 			{
 				string versionName= jc.CallStatic<string>("getVersionName");
-				Debug.Log("Balutm versions "+float.Parse(gameConfigs.playStoreVersion)+">"+float.Parse(versionName));
-                if (float.Parse(gameConfigs.playStoreVersion) > float.Parse(versionName) && !isUdatePopup)
+				Debug.Log("Balutm versions "+versionOf(gameConfigs.playStoreVersion)+">"+versionOf(versionName));
+                if (versionOf(gameConfigs.playStoreVersion) > versionOf(versionName) && !isUdatePopup)
                 {
 					Debug.Log("Balutm Update version Now..");
 					isUdatePopup=true;
@@ -655,8 +660,8 @@ public class gameConfigs : MonoBehaviour
             Screen.fullScreen = false;
         }
 
-        LcAdDelay= float.Parse(xmlDoc.SelectNodes("gameconfigs/skip")[0].Attributes.GetNamedItem("lcaddelay").Value);
-        LfAdDelay = float.Parse(xmlDoc.SelectNodes("gameconfigs/skip")[0].Attributes.GetNamedItem("lfaddelay").Value);
+        LcAdDelay= float.Parse(xmlDoc.SelectNodes("gameconfigs/skip")[0].Attributes.GetNamedItem("lcaddelay").Value, System.Globalization.CultureInfo.InvariantCulture);
+        LfAdDelay = float.Parse(xmlDoc.SelectNodes("gameconfigs/skip")[0].Attributes.GetNamedItem("lfaddelay").Value, System.Globalization.CultureInfo.InvariantCulture);
 
         GameConfigs2015.mee.setMoreGames();
 

@@ -307,7 +307,7 @@ public class FBMainMenu : MonoBehaviour
         {
 
 			PushNotificator.setPushTag ("FBSh","1");
-            if (Application.loadedLevelName == "TrainSelection" && gameConfigs.isFBShareCoinsGive != 0)
+            if (Application.loadedLevelName == "TrainSelection" && gameConfigs.isFBShareCoinsGive != 0 && !response.Cancelled)
             {
                 if (!LevelEnabler.SharedDone)
                 {
@@ -322,14 +322,15 @@ public class FBMainMenu : MonoBehaviour
                     gameConfigs.mee.jarToast("Successfully shared....!");
                 }
             }
-            else if (GlobalVariables.iCurrentLevel >= 11)
+            else if (GlobalVariables.iCurrentLevel >= 11 && !LevelEnabler.SharedDone && !response.Cancelled)
             {
+                LevelEnabler.SharedDone = true;
                 int totalNoOfCoins = PlayerPrefs.GetInt(GlobalVariables.sTotalCoinsAvaliable);
                 totalNoOfCoins += gameConfigs.isFBShareCoinsGive;
                 PlayerPrefs.SetInt(GlobalVariables.sTotalCoinsAvaliable, totalNoOfCoins);
                 gameConfigs.mee.jarToast("Successfully shared..! \n Here are " + gameConfigs.isFBShareCoinsGive + " coins to boost your train ride.!");
             }
-            else if (GlobalVariables.iCurrentLevel <= 10 || gameConfigs.isFBShareCoinsGive == 0)
+            else
             {
 
                 if (!response.Cancelled)
