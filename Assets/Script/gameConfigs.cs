@@ -37,7 +37,7 @@ public class gameConfigs : MonoBehaviour
 	private bool needAdRotation;
 	public  string supportEmail=string.Empty;
 	
-	private float adshowenAt=-90;
+	private float adShownAt=-90;
 	private int requestAt=75;
 	private bool firstTimeImpression;
 
@@ -53,7 +53,7 @@ public class gameConfigs : MonoBehaviour
 	public string gameName ="yourgamename";
 	private int k;
 	public GameObject updatePopup;
-	string actionn=string.Empty;
+	string action=string.Empty;
 	int nextRotAdIs=1;
 	public string shareIconLink="http://share.example/trainsimulatoruphilldrive/fb/";
 	
@@ -185,29 +185,29 @@ public class gameConfigs : MonoBehaviour
             forlocalXML();
         }
     }
-	void showAbMobAdFinal5()
+	void showAdmobAd()
     {
-        if (Time.time > (adshowenAt + AdmobTimer) && PlayerPrefs.GetString(NoAdsDone) != "true")
+        if (Time.time > (adShownAt + AdmobTimer) && PlayerPrefs.GetString(NoAdsDone) != "true")
         {
             if (isLfail)
             {
                 ShowUnityAd();
-                adshowenAt = Time.time;
+                adShownAt = Time.time;
             }
             else if (Ad_mcount % 2 == 0 || gameConfigs.M_rotationAds == 0)
             {
                 Ad_mcount++;
                 AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-                string stardvalue = jc.CallStatic<string>("SHOWADMOB");
-                if (stardvalue == null || stardvalue == string.Empty)
+                string admobResult = jc.CallStatic<string>("SHOWADMOB");
+                if (admobResult == null || admobResult == string.Empty)
                 {
                     jarToast("Error you are using Old Jar file, Take latest Jar from Pellato TM ");
                 }
-                if (stardvalue != null && stardvalue.Length > 2)
+                if (admobResult != null && admobResult.Length > 2)
                 {
                     firstTimeImpression = true;
                     nextRotAdIs = 2;
-                    adshowenAt = Time.time;
+                    adShownAt = Time.time;
                     print("balatm ready showing admob in GameConfigs");
                     Invoke("nextRequest", requestAt);
                 }
@@ -227,7 +227,7 @@ public class gameConfigs : MonoBehaviour
             {
                 Ad_mcount++;
                 ShowUnityAd();
-                adshowenAt = Time.time;
+                adShownAt = Time.time;
             }
 
         }
@@ -254,7 +254,7 @@ public class gameConfigs : MonoBehaviour
         jc.CallStatic("LOADADMOB");
         print("balatm requesteddd admob...");
 	}
-	void forRateCheck()
+	void checkEscapeKey()
     {
         if (Input.GetKeyDown(KeyCode.Escape) && !IsSubscribePopupOpened)
         {
@@ -283,11 +283,11 @@ public class gameConfigs : MonoBehaviour
         return new System.Version(versionName.Contains(".") ? versionName : versionName + ".0");
     }
 
-	public void runActions(string actionn,int levelNumber)
+	public void runActions(string page,int levelNumber)
     {
         isLfail = false;
         currentLevelNumberU5 = levelNumber;
-		if(actionn == MENU_page)
+		if(page == MENU_page)
 		{Debug.Log("Menu------------------");
 			loadActions(MENUfs);
 			Analytics.gua.sendEventHit("pagesn","Menu");
@@ -308,26 +308,26 @@ public class gameConfigs : MonoBehaviour
                 }
 			}
 
-			string stardvalue= jc.CallStatic<string>("getReferrernow");
-			gameObject.SendMessage("myreferrer",stardvalue);
+			string referrer= jc.CallStatic<string>("getReferrernow");
+			gameObject.SendMessage("myreferrer",referrer);
 			gameObject.SendMessage("onMenuPageAdEvent");
             
 		}	
-		else if(actionn == INGAME_page)
+		else if(page == INGAME_page)
 		{ loadAdmobForMenu();
 			loadActions(INGAMEfs);
 			print("balatm in Inmgame_________________");
 				Analytics.gua.sendEventHit("pagesn","INGame");
 			gameObject.SendMessage("onIngamePageEvent");
 		}
-		else if(actionn == LEVELCOMPLETE_page)
+		else if(page == LEVELCOMPLETE_page)
 		{
 			loadActions(LEVELCOMPLETEfs);
 			print("balatm in LEVELCOMPLETE_page_____________________");
 				Analytics.gua.sendEventHit("pagesn","LComplete");
 			gameObject.SendMessage("onLevelCompletePageAdEvent");
 		}
-		else if(actionn == LEVELFAIL_page)
+		else if(page == LEVELFAIL_page)
 		{
             isLfail = true;
 			loadActions(LEVELFAILfs);
@@ -335,7 +335,7 @@ public class gameConfigs : MonoBehaviour
 				Analytics.gua.sendEventHit("pagesn","LFail");
 			gameObject.SendMessage("onLevelFailPageAdEvent");
 		}
-		else if(actionn == OTHER_page)
+		else if(page == OTHER_page)
 		{
 			loadActions(OTHERSfs);
 			print("balatm in OTHERS_page__________________");
@@ -348,38 +348,38 @@ public class gameConfigs : MonoBehaviour
         Debug.Log("Balutm LoadActions Count = "+allActions.Count);
         for (k = 0; k < allActions.Count; k++)
         {
-            actionn = allActions[k];
-		    Debug.Log("Balutm unity Run Action****************"+actionn);
-            if (actionn == gameConfigs.ACTION_Admob)
+            action = allActions[k];
+		    Debug.Log("Balutm unity Run Action****************"+action);
+            if (action == gameConfigs.ACTION_Admob)
             {
                 if (!needAdRotation)
                 {
                     Debug.Log("Balutm no Rotation Ads");
-                    showAbMobAdFinal5();
+                    showAdmobAd();
                 }
                 else
                 {
                     Debug.Log("Balutm in Rotation Mode=" + nextRotAdIs);
                     if (nextRotAdIs == 1)
                     {
-                        showAbMobAdFinal5();
+                        showAdmobAd();
                     }
                     else if (nextRotAdIs == 2)
                     {
-                        if (Time.time > (adshowenAt + AdmobTimer))
+                        if (Time.time > (adShownAt + AdmobTimer))
                         {
                             if(PlayerPrefs.GetString(gameConfigs.NoAdsDone) != "true" || testingBuild)
                             {
                                 nextRotAdIs = 1;
                                 gameObject.SendMessage("showInterstitial");
-                                adshowenAt = Time.time;
+                                adShownAt = Time.time;
                             }                           
                         }
                     }
                 }
             }//------else if ACTION_Admob--------
 
-            else if (actionn == gameConfigs.ACTION_Chart)
+            else if (action == gameConfigs.ACTION_Chart)
             {
                 if (PlayerPrefs.GetString(gameConfigs.NoAdsDone) != "true" || testingBuild)
                 {
@@ -416,8 +416,8 @@ public class gameConfigs : MonoBehaviour
                 break;
             case ShowResult.Failed:
                 AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-                string stardvalue = jc.CallStatic<string>("SHOWADMOB");
-                if (stardvalue == null || stardvalue == string.Empty)
+                string admobResult = jc.CallStatic<string>("SHOWADMOB");
+                if (admobResult == null || admobResult == string.Empty)
                 {
                     jarToast("Error you are using Old Jar file, Take latest Jar from Pellato TM ");
                 }
@@ -434,29 +434,29 @@ public class gameConfigs : MonoBehaviour
 
 
 
-    void checkpages(string keyys,string actionn) {      
-        for (k = 0; k < keyys.Length; k++)
+    void checkpages(string pageKeys,string action) {      
+        for (k = 0; k < pageKeys.Length; k++)
         {
-            if (keyys[k] == '1')
+            if (pageKeys[k] == '1')
             {
-                MENUfs.Add(actionn);
+                MENUfs.Add(action);
             }
-            else if (keyys[k] == '2')
+            else if (pageKeys[k] == '2')
             {
-                INGAMEfs.Add(actionn);
+                INGAMEfs.Add(action);
             }
-            else if (keyys[k] == '3')
+            else if (pageKeys[k] == '3')
             {
-                LEVELCOMPLETEfs.Add(actionn);
+                LEVELCOMPLETEfs.Add(action);
             }
-            else if (keyys[k] == '4')
+            else if (pageKeys[k] == '4')
             {
-                LEVELFAILfs.Add(actionn);
+                LEVELFAILfs.Add(action);
             }
-            else if (keyys[k] == '5')
+            else if (pageKeys[k] == '5')
             {
-                OTHERSfs.Add(actionn);
-            }else if(keyys[k]=='r')
+                OTHERSfs.Add(action);
+            }else if(pageKeys[k]=='r')
             {
                 needAdRotation=true;
             }
@@ -504,38 +504,36 @@ public class gameConfigs : MonoBehaviour
         xmlDoc = new XmlDocument();
         xmlDoc.LoadXml(wwwtext);
 
-        XmlNodeList allNodes = xmlDoc.SelectNodes("gameconfigs/mpad");
-        XmlNode xmlGame = allNodes[0];
+        XmlNode menuAdNode = xmlDoc.SelectNodes("gameconfigs/mpad")[0];
 
 
-        if (xmlGame.Attributes.GetNamedItem("need").Value == "true" || testingBuild)
+        if (menuAdNode.Attributes.GetNamedItem("need").Value == "true" || testingBuild)
         {
             if (ImageLoader.mee.isPortraitGame)
             {
-                menuAdImgPath = xmlGame.Attributes.GetNamedItem("img1").Value;
+                menuAdImgPath = menuAdNode.Attributes.GetNamedItem("img1").Value;
             }
             else
             {  
-                menuAdImgPath = xmlGame.Attributes.GetNamedItem("img2").Value;
+                menuAdImgPath = menuAdNode.Attributes.GetNamedItem("img2").Value;
             }
             needMenuAd = true;
-            menuAdClickLink = xmlGame.Attributes.GetNamedItem("linkto").Value;
+            menuAdClickLink = menuAdNode.Attributes.GetNamedItem("linkto").Value;
             print("menu link to " + menuAdClickLink);
         }
 
-        XmlNodeList allNodess = xmlDoc.SelectNodes("gameconfigs/g"+gameXML_ID);
-        XmlNode xmlGamee = allNodess[0];
+        XmlNode gameNode = xmlDoc.SelectNodes("gameconfigs/g"+gameXML_ID)[0];
        
 
-		string[] pagerKeyss=xmlGamee.Attributes.GetNamedItem("st").Value.Split(new char[]{'_'});
+		string[] pageKeys=gameNode.Attributes.GetNamedItem("st").Value.Split(new char[]{'_'});
         requestAt= AdmobTimer - 15;
-        adshowenAt = -AdmobTimer;
+        adShownAt = -AdmobTimer;
 
         try
         {
-            if (xmlGamee.Attributes.GetNamedItem("needRotationAds") != null)
+            if (gameNode.Attributes.GetNamedItem("needRotationAds") != null)
             {
-               gameConfigs.M_rotationAds = int.Parse(xmlGamee.Attributes.GetNamedItem("needRotationAds").Value);
+               gameConfigs.M_rotationAds = int.Parse(gameNode.Attributes.GetNamedItem("needRotationAds").Value);
             }
         }
         catch (System.Exception)
@@ -545,8 +543,8 @@ public class gameConfigs : MonoBehaviour
         }
        
 		try{
-			if(xmlGamee.Attributes.GetNamedItem("adtoaddelay") != null)	{
-				string adValue=xmlGamee.Attributes.GetNamedItem("adtoaddelay").Value;
+			if(gameNode.Attributes.GetNamedItem("adtoaddelay") != null)	{
+				string adValue=gameNode.Attributes.GetNamedItem("adtoaddelay").Value;
 				if(adValue!=null && adValue.Length>0)
 				{
 	            AdmobTimer=int.Parse(adValue);
@@ -558,15 +556,15 @@ public class gameConfigs : MonoBehaviour
 
         try
         {
-            if (xmlGamee.Attributes.GetNamedItem("adtoaddelay") != null)
+            if (gameNode.Attributes.GetNamedItem("adtoaddelay") != null)
             {
-              string[] keyss = xmlGamee.Attributes.GetNamedItem("adtoaddelay").Value.Split(new char[] { '_' });
-              if (keyss != null && keyss.Length >1)
+              string[] rotationTypes = gameNode.Attributes.GetNamedItem("adtoaddelay").Value.Split(new char[] { '_' });
+              if (rotationTypes != null && rotationTypes.Length >1)
               {
-                  Debug.Log("AAA rrrr " + keyss.Length);
-                  for (int i = 0; i < keyss.Length; i++)
+                  Debug.Log("AAA rrrr " + rotationTypes.Length);
+                  for (int i = 0; i < rotationTypes.Length; i++)
                   {
-                      Rotaion_type.Add(keyss[i]);
+                      Rotaion_type.Add(rotationTypes[i]);
                       Debug.Log("swe " + i);
                   }
                      
@@ -579,30 +577,30 @@ public class gameConfigs : MonoBehaviour
         Debug.Log("rrrr " + Rotaion_type.Count);
        if(AdmobTimer<15){
 		   requestAt=1;
-		   adshowenAt=-1;
+		   adShownAt=-1;
 		} else {
 			requestAt=AdmobTimer-15;
-			adshowenAt=-AdmobTimer;
+			adShownAt=-AdmobTimer;
 		}       
        
 
-        if (needMenuAd && pagerKeyss[0] != null || testingBuild)
+        if (needMenuAd && pageKeys[0] != null || testingBuild)
         {			
-            ImageLoader.mee.loadImageForMenuAd( pagerKeyss[0],menuAdImgPath);
+            ImageLoader.mee.loadImageForMenuAd( pageKeys[0],menuAdImgPath);
         }
 
-        if (pagerKeyss[1] != null && pagerKeyss[1] != "0")
+        if (pageKeys[1] != null && pageKeys[1] != "0")
         {
-            checkpages(pagerKeyss[1],gameConfigs.ACTION_Chart);
+            checkpages(pageKeys[1],gameConfigs.ACTION_Chart);
         }
 		else if (testingBuild)
         {
             checkpages("1", gameConfigs.ACTION_Chart);
         }
         
-        if (pagerKeyss[2] != null)
+        if (pageKeys[2] != null)
         {
-            checkpages(pagerKeyss[2], gameConfigs.ACTION_Admob);
+            checkpages(pageKeys[2], gameConfigs.ACTION_Admob);
         }
         popUpTiming = Time.time;
 
@@ -627,10 +625,10 @@ public class gameConfigs : MonoBehaviour
 		}
 
        
-        XmlNodeList versionNode = xmlDoc.SelectNodes("gameconfigs/skip");
-        string levelxmlversion = versionNode[0].Attributes.GetNamedItem("levelxmlversion").Value;
-        string onedemandversion = PlayerPrefs.GetString("XMLVersionNew",string.Empty);
-        if (levelxmlversion!=onedemandversion)
+        XmlNodeList skipNodes = xmlDoc.SelectNodes("gameconfigs/skip");
+        string levelxmlversion = skipNodes[0].Attributes.GetNamedItem("levelxmlversion").Value;
+        string savedXmlVersion = PlayerPrefs.GetString("XMLVersionNew",string.Empty);
+        if (levelxmlversion!=savedXmlVersion)
         {
 			GameConfigs2015.ShouldUpdateXML =true;
             PlayerPrefs.SetString("XMLVersionNew", levelxmlversion);
@@ -666,22 +664,21 @@ public class gameConfigs : MonoBehaviour
         GameConfigs2015.mee.setMoreGames();
 
 
-        XmlNode xmlGame1 = xmlDoc.SelectNodes("gameconfigs/skip")[0];
-        if (xmlGame1.Attributes.GetNamedItem("subcribeon") != null && xmlGame1.Attributes.GetNamedItem("subcribeon").Value.Length > 1)
+        XmlNode skipNode = xmlDoc.SelectNodes("gameconfigs/skip")[0];
+        if (skipNode.Attributes.GetNamedItem("subcribeon") != null && skipNode.Attributes.GetNamedItem("subcribeon").Value.Length > 1)
         {
-            string id = xmlGame1.Attributes.GetNamedItem("subcribeon").Value;
-            string[] idy = id.Split(new char[] { '_' });
+            string[] levels = skipNode.Attributes.GetNamedItem("subcribeon").Value.Split(new char[] { '_' });
             gameConfigs.mee.SubscribePopupInThisLevels = new List<int>();
-            for (int i = 0; i < idy.Length; i++)
+            for (int i = 0; i < levels.Length; i++)
             {
-                gameConfigs.mee.SubscribePopupInThisLevels.Add(int.Parse(idy[i]));
+                gameConfigs.mee.SubscribePopupInThisLevels.Add(int.Parse(levels[i]));
             }
         }
         
-        if (xmlGame1.Attributes.GetNamedItem("fbcoinsgive")!=null)
+        if (skipNode.Attributes.GetNamedItem("fbcoinsgive")!=null)
         {
-            if(xmlGame1.Attributes.GetNamedItem("fbcoinsgive").Value.Length>0){
-				isFBShareCoinsGive=  int.Parse(xmlGame1.Attributes.GetNamedItem("fbcoinsgive").Value);
+            if(skipNode.Attributes.GetNamedItem("fbcoinsgive").Value.Length>0){
+				isFBShareCoinsGive=  int.Parse(skipNode.Attributes.GetNamedItem("fbcoinsgive").Value);
 				Debug.Log("fbmoney "+isFBShareCoinsGive);
 			}else{
 				isFBShareCoinsGive=  0;
@@ -712,18 +709,18 @@ public class gameConfigs : MonoBehaviour
 	
 	void Update ()
     {
-		forRateCheck();
+		checkEscapeKey();
 	}
 	
-	 public void clickstorePHP(string to,string typee){
-		StartCoroutine(clickstore(to,typee));
+	 public void clickstorePHP(string to,string type){
+		StartCoroutine(clickstore(to,type));
 	}
-	IEnumerator clickstore(string to,string typee){
-		WWW www  = new WWW("http://stats.example/gamedownload/click.php?click_from="+gamePackageID+"&click_to="+to+"&click_type="+typee);
+	IEnumerator clickstore(string to,string type){
+		WWW www  = new WWW("http://stats.example/gamedownload/click.php?click_from="+gamePackageID+"&click_to="+to+"&click_type="+type);
 		yield return www;
 		if(www.error==null)
 		{
-			print("balatm stored click to server.."+to+" "+typee);
+			print("balatm stored click to server.."+to+" "+type);
 		}
 		else{
 				print("Error at click to server.."+www.error);
@@ -753,26 +750,26 @@ public class gameConfigs : MonoBehaviour
 		jarclass("shareFBMessenger",msg);
     }
   
-    public void jarToast(string msgg)
+    public void jarToast(string msg)
     {
-		jarclass("showUnityMsg",msgg);
+		jarclass("showUnityMsg",msg);
     }
-    public void jarclass(string method,string msgg)
+    public void jarclass(string method,string msg)
     {
 		AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-		jc.CallStatic(method, msgg);
-		 Debug.Log("JarClass Method="+method+" LogMsg="+msgg);
+		jc.CallStatic(method, msg);
+		 Debug.Log("JarClass Method="+method+" LogMsg="+msg);
 	 }
-	public void usePromoCode(string message,string codee)
+	public void usePromoCode(string message,string code)
     {
 		AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-		jc.CallStatic("showPromoCode",message,codee);
+		jc.CallStatic("showPromoCode",message,code);
 	}
 
-	public static bool isGameInstalled(string gamePackageID)
+	public static bool isGameInstalled(string packageID)
     {
 		AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-		string installed =jc.CallStatic<string>("isInstalled",gamePackageID);
+		string installed =jc.CallStatic<string>("isInstalled",packageID);
         if (installed == "true")
         {
             return true;
@@ -780,18 +777,18 @@ public class gameConfigs : MonoBehaviour
 		return false;
 	}
 
-    public void showCustomPopup(string message,string yesbuttonname, string caclebutonname, string titlee="", string idd="")
+    public void showCustomPopup(string message,string yesbuttonname, string cancelbuttonname, string title="", string id="")
     {
-        Debug.Log("showCustomPopup " + idd);
-        if (idd == string.Empty)
+        Debug.Log("showCustomPopup " + id);
+        if (id == string.Empty)
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-            jc.CallStatic("SHOWPOPUP", message, yesbuttonname, caclebutonname, titlee);
+            jc.CallStatic("SHOWPOPUP", message, yesbuttonname, cancelbuttonname, title);
         }
         else
         {
             AndroidJavaClass jc = new AndroidJavaClass("com.example.passmsg.MainActivity");
-            jc.CallStatic("SHOWPOPUP", message, yesbuttonname, caclebutonname, titlee,idd);
+            jc.CallStatic("SHOWPOPUP", message, yesbuttonname, cancelbuttonname, title,id);
         }
 
     }
