@@ -248,8 +248,7 @@ public class FBMainMenu : MonoBehaviour
         Debug.Log("lvl complete Normal share");
 
         getDynamicGameURL();
-        string shareContent = string.Empty;
-        shareContent = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Train Simulator Uphill Drive, Play for free and see how you measure up!";
+        string shareContent = "Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Train Simulator Uphill Drive, Play for free and see how you measure up!";
 
         if (PlayerPrefs.GetInt(GlobalVariables.shareunlocklevels[0], 0) == 4 || PlayerPrefs.GetInt(GlobalVariables.shareunlocklevels[1], 0) == 1)
         {
@@ -508,10 +507,10 @@ public class FBMainMenu : MonoBehaviour
     static bool checkAuthentication()
     {
 
-        WebClient n = new WebClient();
+        WebClient client = new WebClient();
         try
         {
-            n.OpenRead("http://www.google.com");
+            client.OpenRead("http://www.google.com");
             return true;
 
         }
@@ -567,8 +566,7 @@ public class FBMainMenu : MonoBehaviour
                 shareContent = "  Yes! I cleared Level " + GlobalVariables.iCurrentLevel + " in Train Simulator Uphill Drive, Play for free and see how you measure up!";
             }
             string graphpoint = "/me/feed";
-            int methodType = (int)Facebook.Unity.HttpMethod.POST;
-            FacebookDelegate<IGraphResult> onLoginResult = delegate(IGraphResult result)
+            FacebookDelegate<IGraphResult> onShareResult = delegate(IGraphResult result)
             {
                 if (result.Error == null || result.Error == string.Empty)
                 {
@@ -642,7 +640,7 @@ public class FBMainMenu : MonoBehaviour
             args.Add("link", GAME_URL_URI + "index.php?id=Train Simulator Uphill Drive&msg=" + shareContent);
 
 
-			FB.API(graphpoint, (Facebook.Unity.HttpMethod)methodType, onLoginResult, args);
+			FB.API(graphpoint, HttpMethod.POST, onShareResult, args);
         }
         else
         {
@@ -684,10 +682,7 @@ public class FBMainMenu : MonoBehaviour
     {
         get
         {
-            return (FB.IsLoggedIn && (AccessToken.CurrentAccessToken.Permissions as List<string>).Contains("publish_actions")) ? true : false;
-        }
-        private set
-        {
+            return FB.IsLoggedIn && (AccessToken.CurrentAccessToken.Permissions as List<string>).Contains("publish_actions");
         }
     }
 
@@ -764,9 +759,9 @@ public class FBMainMenu : MonoBehaviour
             else
             {
                 count = requestsDetails.Count;
-                foreach (RequestData riq in requestsDetails)
+                foreach (RequestData request in requestsDetails)
                 {
-                    if (riq.AskingFor.Contains("Invite"))
+                    if (request.AskingFor.Contains("Invite"))
                     {
                         count--;
                     }
